@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Litera.Configuration;
-using Litera.Text;
 
 
 namespace Litera

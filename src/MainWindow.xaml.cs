@@ -4,10 +4,8 @@ using System;
 using System.Windows.Controls;
 using Litera.Commands;
 using Litera.Configuration;
-using Litera.Text;
 using System.Windows.Interop;
 using System.Windows.Documents;
-using Litera.Tasks;
 
 namespace Litera
 {
