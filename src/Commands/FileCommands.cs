@@ -38,7 +38,7 @@ namespace Litera.Commands {
         /// Must run after the main window exists, since loading goes through its editor.
         /// </summary>
         public void Initialize() {
-            System.Windows.Forms.Application.Idle += new EventHandler(this.Idle);
+            System.Windows.Interop.ComponentDispatcher.ThreadIdle += new EventHandler(this.Idle);
 
             // If reopening fails, the remembered path is cleared so the next start does not try
             // again.
@@ -52,7 +52,7 @@ namespace Litera.Commands {
         }
 
         /// <summary>
-        /// Runs on every Windows Forms idle tick; autosaves at most once a minute, and only when
+        /// Runs on every dispatcher idle tick; autosaves at most once a minute, and only when
         /// there are changes and a file name.
         /// </summary>
         private void Idle(object sender, EventArgs e) {
