@@ -21,16 +21,13 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid {
         public IList TargetProperties { get; set; }
     }
 
-    public class PropertyDefinitionCollection : ObservableCollection<PropertyDefinition> {
-    }
-
     public class PropertyGrid : ContentControl {
         public static readonly DependencyProperty SelectedObjectProperty = DependencyProperty.Register(
             "SelectedObject", typeof(object), typeof(PropertyGrid),
             new PropertyMetadata(null, (d, e) => ((PropertyGrid)d).Refresh()));
 
         public PropertyGrid() {
-            this.PropertyDefinitions = new PropertyDefinitionCollection();
+            this.PropertyDefinitions = new ObservableCollection<PropertyDefinition>();
             this.PropertyDefinitions.CollectionChanged += (o, e) => this.Refresh();
         }
 
@@ -44,7 +41,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid {
         /// </summary>
         public bool AutoGenerateProperties { get; set; }
 
-        public PropertyDefinitionCollection PropertyDefinitions { get; private set; }
+        public ObservableCollection<PropertyDefinition> PropertyDefinitions { get; private set; }
 
         /// <summary>
         /// Rebuilds the rows: a name that is not a property of the selected object shows nothing,
@@ -62,11 +59,9 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid {
 
             PropertyDescriptorCollection all = TypeDescriptor.GetProperties(this.SelectedObject);
             var shown = this.PropertyDefinitions
-                .Where(d => d.TargetProperties != null)
                 .SelectMany(d => d.TargetProperties.Cast<object>())
                 .Select(name => all.Find(name.ToString(), false))
                 .Where(p => p != null)
-                .Distinct()
                 .OrderBy(p => {
                     PropertyOrderAttribute order = (PropertyOrderAttribute)p.Attributes[typeof(PropertyOrderAttribute)];
                     return order != null ? order.Order : 0;
