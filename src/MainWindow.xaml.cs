@@ -236,20 +236,6 @@ namespace Litera
                 {
                     found = textBefore[0] + "»";
                 }
-
-                if (found != null)
-                {
-                    rtb.BeginChange();
-                    // Deletes the two typed characters and inserts the replacement inside one
-                    // change block, so both count as one edit. The inserted text never ends in a
-                    // hyphen plus space or tab, or in a straight quote, so the TextChanged it
-                    // raises makes no further replacement.
-                    rtb.CaretPosition.DeleteTextInRun(-2);
-                    // Forward gravity keeps the caret after the inserted text.
-                    rtb.CaretPosition = rtb.CaretPosition.GetPositionAtOffset(0, LogicalDirection.Forward);
-                    rtb.CaretPosition.InsertTextInRun(found);
-                    rtb.EndChange();
-                }
             }
             else if (textLen == 1)
             {
@@ -276,7 +262,12 @@ namespace Litera
             if (found != null)
             {
                 rtb.BeginChange();
+                // Deletes the typed characters and inserts the replacement inside one change
+                // block, so both count as one edit. The inserted text never ends in a hyphen plus
+                // space or tab, or in a straight quote, so the TextChanged it raises makes no
+                // further replacement.
                 rtb.CaretPosition.DeleteTextInRun(sliceMode);
+                // Forward gravity keeps the caret after the inserted text.
                 rtb.CaretPosition = rtb.CaretPosition.GetPositionAtOffset(0, LogicalDirection.Forward);
                 rtb.CaretPosition.InsertTextInRun(found);
                 rtb.EndChange();

@@ -10,7 +10,9 @@ namespace Litera.Commands {
             // RTF on the clipboard is turned into plain text through a Windows Forms RichTextBox,
             // so pasted text carries no formatting.
             if (Clipboard.ContainsText(TextDataFormat.Rtf)) {
-                data = new System.Windows.Forms.RichTextBox() { Rtf = Clipboard.GetText(TextDataFormat.Rtf) }.Text;
+                using (System.Windows.Forms.RichTextBox converter = new System.Windows.Forms.RichTextBox() { Rtf = Clipboard.GetText(TextDataFormat.Rtf) }) {
+                    data = converter.Text;
+                }
             } else {
                 data = Clipboard.GetText();
             }

@@ -93,7 +93,7 @@ namespace Litera.Commands {
         private bool InternalLoad(FileInfo fi) {
             RichTextBox rtb = App.Current.Wnd().ObtainEditor();
             try {
-                using (FileStream fs = File.Open(fi.FullName, FileMode.Open)) {
+                using (FileStream fs = File.OpenRead(fi.FullName)) {
                     TextRange documentRange = new TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
                     documentRange.Load(fs, DataFormats.Text);
                 }

@@ -1003,13 +1003,22 @@ namespace Litera.Configuration
         #region Instance
 
         /// <summary>
-        /// The finalizer writes the settings file, so settings are saved whenever this object is
-        /// finalized, including at process exit. Serialize runs on the finalizer thread, and any
-        /// exception from it (locked file, read-only folder) escapes there.
+        /// The finalizer writes the settings file, so settings are saved when the shared instance
+        /// is finalized at process exit; no other instance writes. Serialize runs on the finalizer
+        /// thread, where an escaping exception would end the process, so a locked file or a
+        /// read-only folder leaves the settings unsaved instead.
         /// </summary>
         ~Config()
         {
-            Close();
+            if (this != _instance)
+                return;
+
+            try
+            {
+                Close();
+            }
+            catch (IOException) { }
+            catch (System.UnauthorizedAccessException) { }
         }
 
         private static Config _instance;
@@ -1022,15 +1031,16 @@ namespace Litera.Configuration
                 // Lazily loads the settings from disk on first access. This is not thread-safe,
                 // though it is presumably read only from the UI thread.
                 if (_instance == null)
+                {
                     _instance = Deserialize();
 
-                // Subscribes on every read of Instance, not only the first, so each access adds
-                // one more SizeChanged handler. The handler re-raises CalculatedWidth and
-                // CalculatedHeight because both depend on the window's rendered size, which this
-                // class cannot observe otherwise. Reading Instance requires
-                // Application.Current.MainWindow to exist.
-                Application.Current.MainWindow.SizeChanged += 
-                    (o, e) => { _instance.OnPropertyChanged("CalculatedWidth"); _instance.OnPropertyChanged("CalculatedHeight"); };
+                    // Subscribes once, with the first read. The handler re-raises CalculatedWidth
+                    // and CalculatedHeight because both depend on the window's rendered size,
+                    // which this class cannot observe otherwise. The first read of Instance
+                    // requires Application.Current.MainWindow to exist.
+                    Application.Current.MainWindow.SizeChanged += 
+                        (o, e) => { _instance.OnPropertyChanged("CalculatedWidth"); _instance.OnPropertyChanged("CalculatedHeight"); };
+                }
 
                 return _instance; 
             }
