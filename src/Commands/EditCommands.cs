@@ -5,7 +5,7 @@ using System.Windows;
 namespace Litera.Commands {
     public sealed class EditCommands : CommandBag<EditCommands> {
         public void Paste() {
-            RichTextBox e = App.Current.Wnd().ObtainEditor();
+            RichTextBox rtb = App.Current.Wnd().ObtainEditor();
             string data = string.Empty;
             // RTF on the clipboard is turned into plain text through a Windows Forms RichTextBox,
             // so pasted text carries no formatting.
@@ -18,9 +18,7 @@ namespace Litera.Commands {
             }
             // Both ends are the caret, so the range is empty and setting Text inserts at the caret
             // without replacing the selection.
-            TextPointer tp1 = e.CaretPosition.GetPositionAtOffset(0);
-            TextPointer tp2 = e.CaretPosition.GetPositionAtOffset(0);
-            TextRange range = new TextRange(tp1, tp2);
+            TextRange range = new TextRange(rtb.CaretPosition.GetPositionAtOffset(0), rtb.CaretPosition.GetPositionAtOffset(0));
             range.Text = data;
         }
 
