@@ -29,7 +29,6 @@ namespace Litera.Commands {
             TextRange docRange = new TextRange(rtb.Document.ContentStart, rtb.Document.ContentEnd);
 
             string text = docRange.Text;
-            char[] data = text.ToCharArray();
 
             int syms = 0;
             int words = 0;
@@ -37,8 +36,8 @@ namespace Litera.Commands {
 
             bool lastWasWordChar = false;
 
-            for (int i = 0; i < data.Length; i++) {
-                char c = data[i];
+            for (int i = 0; i < text.Length; i++) {
+                char c = text[i];
                 // Space, tab, CR and LF end a word and are not counted as symbols; every other
                 // char, punctuation included, counts as a symbol.
                 if (c == ' ' || c == '\t' || c == '\r' || c == '\n') {
