@@ -196,7 +196,7 @@ namespace Litera
             var textBefore = rtb.CaretPosition.GetTextInRun(LogicalDirection.Backward);
             string found = null;
 
-            var sliceMode = 0;
+            var deleteCount = 0;
 
             var textLen = textBefore.Length;
 
@@ -205,13 +205,13 @@ namespace Litera
                 // Keeps the last two characters: the one just typed and the one before it.
                 textBefore = textBefore.Substring(textBefore.Length - 2, 2);
 
-                sliceMode = -2;
+                deleteCount = -2;
 
                 // A hyphen followed by a space or tab becomes an en dash followed by that same
                 // character. For example, "a -" then a space gives "a – ".
                 if (cfg.LongDash && textBefore[0] == '-')
                 {
-                    if (textBefore[1] == ' ' || textBefore[1] == '\x0009')
+                    if (textBefore[1] == ' ' || textBefore[1] == '\t')
                     {
                         found = "–" + textBefore[1];
                     }
@@ -243,7 +243,7 @@ namespace Litera
                 // here always opens.
                 textBefore = textBefore.Substring(textBefore.Length - 1, 1);
 
-                sliceMode = -1;
+                deleteCount = -1;
 
                 if (cfg.LongDash && textBefore == "-")
                 {
@@ -266,7 +266,7 @@ namespace Litera
                 // block, so both count as one edit. The inserted text never ends in a hyphen plus
                 // space or tab, or in a straight quote, so the TextChanged it raises makes no
                 // further replacement.
-                rtb.CaretPosition.DeleteTextInRun(sliceMode);
+                rtb.CaretPosition.DeleteTextInRun(deleteCount);
                 // Forward gravity keeps the caret after the inserted text.
                 rtb.CaretPosition = rtb.CaretPosition.GetPositionAtOffset(0, LogicalDirection.Forward);
                 rtb.CaretPosition.InsertTextInRun(found);
@@ -278,7 +278,7 @@ namespace Litera
         {
             // Covers space, line feed, carriage return, tab and opening brackets: the places where
             // a quote opens.
-            return c == ' ' || c == '\x000A' || c == '\x000D' || c == '\x0009' || c == '[' || c == '(';
+            return c == ' ' || c == '\n' || c == '\r' || c == '\t' || c == '[' || c == '(';
         }
 
     }
