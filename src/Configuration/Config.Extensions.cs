@@ -1,5 +1,3 @@
-using System.Security.Cryptography;
-using System.Xml.Serialization;
 namespace Litera.Configuration
 {
     public class FontSizeItemsSource : Xceed.Wpf.Toolkit.PropertyGrid.Attributes.IItemsSource

@@ -2,7 +2,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Windows;
-using Windows = System.Windows;
 using Application = System.Windows.Application;
 using FontFamily = System.Windows.Media.FontFamily;
 using Brush = System.Windows.Media.Brush;
